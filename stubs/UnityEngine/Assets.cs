@@ -166,14 +166,14 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		private readonly int width;
+		private readonly int height;
+
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
 		}
-
-		public int width { get; }
-		public int height { get; }
 
 		// The screen is blank: the renderer is not rebuilt.
 		public void ReadPixels(Rect source, int destX, int destY)
