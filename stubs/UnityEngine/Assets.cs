@@ -47,7 +47,6 @@ namespace UnityEngine
 				return null;
 			}
 			string assetName = Path.GetFileNameWithoutExtension(entry.path);
-			string text = Encoding.UTF8.GetString(entry.data);
 			switch (Path.GetExtension(entry.path).ToLowerInvariant())
 			{
 				case ".fbx":
@@ -59,11 +58,11 @@ namespace UnityEngine
 				case ".bmp":
 					return new Texture2D(0, 0, TextureFormat.RGB24, false) { name = assetName };
 				case ".mat":
-					return new Material(Shader.Find(text.Trim())) { name = assetName };
+					return new Material(Shader.Find(Encoding.UTF8.GetString(entry.data).Trim())) { name = assetName };
 				case ".shader":
 					return Shader.Find(assetName);
 				default:
-					return new TextAsset(text) { name = assetName };
+					return new TextAsset(Encoding.UTF8.GetString(entry.data)) { name = assetName };
 			}
 		}
 
