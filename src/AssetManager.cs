@@ -160,13 +160,14 @@ public class AssetManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds loadAssetDict and countDict from the request, then downloads one bundle per
+	/// Waits until an earlier request has finished, since both share loadAssetDict and countDict.
+	/// Then rebuilds loadAssetDict and countDict from the request, and downloads one bundle per
 	/// distinct type. countDict holds the types still pending, and every path in the loop removes
 	/// its entry (success or failure), which is what ends the while loop.
 	/// </summary>
 	public IEnumerator LoadAssetSource(string[] array)
 	{
-		if (loadAssetDict.Count != 0)
+		while (loadAssetDict.Count != 0)
 		{
 			yield return null;
 		}
@@ -234,7 +235,7 @@ public class AssetManager : MonoBehaviour
 			}
 			yield return www;
 
-			if (!string.IsNullOrEmpty(www.error))
+			if (!string.IsNullOrEmpty(www.error) || www.assetBundle == null)
 			{
 				Debug.Log(www.error);
 				DealObjectWithLoadFailed(assetModel2);
@@ -878,6 +879,15 @@ public class AssetManager : MonoBehaviour
 			www = new WWW(jsonUrl);
 		}
 		yield return www;
+
+		// A failed download or data that is not a bundle keeps the current suit, and the host is
+		// still told that loading has ended.
+		if (!string.IsNullOrEmpty(www.error) || www.assetBundle == null)
+		{
+			Debug.Log(www.error);
+			AndroidCall.Instance.CallAndroid("suitCompleted");
+			yield break;
+		}
 
 		string[] allAssetNames = www.assetBundle.GetAllAssetNames();
 		string objName = string.Empty;

@@ -87,6 +87,7 @@ public class CameraMove : MonoBehaviour {
         originalDistance = CurrentDistance = Vector3.Distance(transform.position, target.position);
         orPos = transform.position;
         orRotation = transform.rotation;
+        orScale = transform.localScale;
 
         // posTxt must be assigned. A repeated widgetName makes Dictionary.Add throw, which stops
         // the loading of the remaining entries.
@@ -246,6 +247,7 @@ public class CameraMove : MonoBehaviour {
     }
     private Vector3 orPos;//最初状态
     private Quaternion orRotation;
+    private Vector3 orScale;
 
     protected void AroundByMouseInput() {
         if (Input.GetMouseButton(mouseSettings.mouseButtonID)) {
@@ -275,7 +277,7 @@ public class CameraMove : MonoBehaviour {
             float offset = Input.GetAxis("Mouse ScrollWheel") * mouseSettings.wheelSensitivity * scaleSpeed;
             CurrentDistance = distanceRange.Clamp(transform.position.z - offset);
             if (offset > 0) {
-                ScaleRate = 0;
+                ScaleRate = CurrentDistance / originalDistance;
                 Vector3 curPos = new Vector3(transform.position.x, transform.position.y, CurrentDistance);
                 transform.position = curPos;
                 offset = 0;
@@ -305,7 +307,7 @@ public class CameraMove : MonoBehaviour {
         if (cameraname == null || cameraname.Equals(string.Empty)) {
             return;
         }
-        var  seq = DG.Tweening.DOTween.Sequence();
+        var  seq = DG.Tweening.DOTween.Sequence().SetTarget(transform);
         WidgetValue currentCamera = null;
         bool contains= cameras.TryGetValue(cameraname, out currentCamera);
         if (contains) {
@@ -331,16 +333,19 @@ public class CameraMove : MonoBehaviour {
     }
 
     /// <summary>
-    /// atOnce must not be null. "1" jumps back at once and restores the start rotation. Any other
-    /// value glides there in 1.2 s and turns it to (0, 180, 0).
+    /// atOnce must not be null. Running switchCamera or resetMode tweens are killed first. "1"
+    /// jumps back at once and restores the start rotation and scale. Any other value glides there
+    /// and to the start scale in 1.2 s and turns it to (0, 180, 0).
     /// </summary>
     public void resetMode(string atOnce) {
+        transform.DOKill();
         if (!atOnce.Equals("1")) {
-            var seq = DG.Tweening.DOTween.Sequence();
+            var seq = DG.Tweening.DOTween.Sequence().SetTarget(transform);
 
             Vector3 newPos = orPos;
             transform.DOMove(newPos, 1.2f);
             seq.Join(transform.DORotate(new Vector3(0, 180f, 0), 1.2f));
+            seq.Join(transform.DOScale(orScale, 1.2f));
 
 
             CurrentDistance = Vector3.Distance(newPos, target.position);
@@ -349,6 +354,7 @@ public class CameraMove : MonoBehaviour {
         } else {
             transform.position = orPos;
             transform.rotation = orRotation;
+            transform.localScale = orScale;
             // The start position sits at originalDistance, so the ratio is 1.
             ScaleRate = 1;
         }

@@ -41,6 +41,7 @@ public class takephoto : MonoBehaviour
         byte[] bytes = t.EncodeToJPG();
         t.Compress(true);
         t.Apply();
+        Destroy(t);
       
         DateTime now = new DateTime();
         now = DateTime.Now;
@@ -77,6 +78,10 @@ public class takephoto : MonoBehaviour
             destination = destination + "/" + filename;
             Path_save = destination;
 
+        }
+        else
+        {
+            Path_save = Application.persistentDataPath + "/" + filename;
         }
         File.WriteAllBytes(Path_save, bytes);
     }

@@ -143,6 +143,10 @@ public class JobTests : IDisposable
 		Assert.Equal("Fabric", Mat("cy_ml").mainTexture.name);
 		Assert.Equal("Fabric", Mat("cy_ml_jia").GetTexture("_Albedo").name);
 		Assert.Equal("clothCompleted", AndroidJavaObject.received.Last());
+		Send("AssetManager", "LoadManyAssets", Bundle("tie.unity3d", "Tie.fbx") + "*1*12*1");
+		Load(Bundle("trousers.unity3d", "Trousers.fbx") + "*1*19*1", Bundle("vest.unity3d", "Vest.fbx") + "*1*3*1");
+		Assert.Equal(new[] { "Jacket", "Vest", "Shirt", "Tie", "Trousers" }, Pieces("suitNode").Concat(Pieces("shirtNode")).Concat(Pieces("trouseNode")));
+		Assert.Equal(3, AndroidJavaObject.received.Count(message => message == "clothCompleted"));
 	}
 
 	[Fact]
@@ -189,7 +193,8 @@ public class JobTests : IDisposable
 	{
 		Frames();
 		string missing = new Uri(Path.Combine(dir, "missing.unity3d")).AbsoluteUri;
-		Load(Bundle("jacket.zip", "Jacket.fbx") + "*1*0*1", missing + "*1*13*1", Bundle("trousers.unity3d", "Trousers.fbx") + "*1*19*0");
+		File.WriteAllText(Path.Combine(dir, "text.unity3d"), "not a bundle");
+		Load(Bundle("jacket.zip", "Jacket.fbx") + "*1*0*1", missing + "*1*13*1", new Uri(Path.Combine(dir, "text.unity3d")).AbsoluteUri + "*1*5*0", Bundle("trousers.unity3d", "Trousers.fbx") + "*1*19*0");
 		Assert.Empty(Pieces("suitNode"));
 		Assert.Empty(Pieces("shirtNode"));
 		Assert.Equal(new[] { "Trousers" }, Pieces("trouseNode"));
@@ -284,6 +289,12 @@ public class JobTests : IDisposable
 		Assert.Equal(new[] { "Suit1" }, Pieces("body"));
 		Assert.Equal(Node("body").transform.position, Node("body").transform.GetChild(0).position);
 		Assert.Equal("suitCompleted", AndroidJavaObject.received.Last());
+		File.WriteAllText(Path.Combine(dir, "text.unity3d"), "not a bundle");
+		AndroidJavaObject.received.Clear();
+		Send("AssetManager", "loadAssetBundle", new Uri(Path.Combine(dir, "text.unity3d")).AbsoluteUri + "&1&0");
+		Frames(3);
+		Assert.Equal(new[] { "Suit1" }, Pieces("body"));
+		Assert.Equal(new[] { "suitCompleted" }, AndroidJavaObject.received);
 	}
 
 	[Fact]
@@ -385,6 +396,7 @@ public class JobTests : IDisposable
 	[Fact]
 	public void ResetMode_OneJumpsBackElseGlidesBack()
 	{
+		GameObject.Find("Model").GetComponent<CameraMove>().posTxt = new TextAsset("{\"data\":[{\"widgetName\":\"jacket\",\"move_y\":-0.5,\"move_z\":4,\"move_time\":1,\"rotate_y\":180,\"rotate_time\":1,\"scale_x\":2,\"scale_y\":2,\"scale_z\":2,\"scale_time\":1}]}");
 		Frames();
 		Send("Model", "switchCamera", "jacket");
 		Frames(100);
@@ -394,10 +406,18 @@ public class JobTests : IDisposable
 		Assert.InRange(Model.position.z, 4.5f, 7.5f);
 		Frames(50);
 		AssertPose(0, 7.8f, 180);
+		Assert.Equal(1, Math.Round(Model.localScale.x, 3));
 		Send("Model", "switchCamera", "jacket");
 		Frames(100);
 		Send("Model", "resetMode", "1");
 		AssertPose(0, 7.8f, 180);
+		Assert.Equal(1, Model.localScale.x);
+		Send("Model", "switchCamera", "jacket");
+		Frames(10);
+		Send("Model", "resetMode", "1");
+		Frames(100);
+		AssertPose(0, 7.8f, 180);
+		Assert.Equal(1, Model.localScale.x);
 	}
 
 	private class MouseCamera : CameraMove
@@ -436,6 +456,9 @@ public class JobTests : IDisposable
 		Send("Model", "ScreenShot");
 		Assert.Equal(new[] { "IxlaNiaShareImage.jpg" }, File.ReadAllLines(Path.Combine(dir, "test.txt")));
 		Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(photo).Take(2));
+		Application.platform = RuntimePlatform.LinuxPlayer;
+		Send("Model", "ScreenShot");
+		Assert.True(File.Exists(Path.Combine(dir, "IxlaNiaShareImage.jpg")));
 	}
 
 	[Fact]

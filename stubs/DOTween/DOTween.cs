@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening), which no registry serves: tweens of a Transform's position,
-// rotation and scale, and sequences that join them. As in DOTween, the tweens play on a hidden
+// rotation and scale, sequences that join them, and killing the tweens of a target. As in DOTween, the tweens play on a hidden
 // "[DOTween]" object whose Update advances them each frame, eased out (DOTween's OutQuad).
 using System;
 using System.Collections.Generic;
@@ -14,6 +14,7 @@ namespace DG.Tweening
 		private readonly Action begin;
 		private readonly Action<float> apply;
 		private float elapsed = -1;
+		internal object target;
 
 		internal Tween(float duration, Action begin, Action<float> apply)
 		{
@@ -78,6 +79,15 @@ namespace DG.Tweening
 		}
 	}
 
+	public static class TweenSettingsExtensions
+	{
+		public static T SetTarget<T>(this T tween, object target) where T : Tween
+		{
+			tween.target = target;
+			return tween;
+		}
+	}
+
 	internal class TweenRunner : MonoBehaviour
 	{
 		private void Update()
@@ -88,22 +98,28 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		// As in DOTween, a tween joined to a sequence is not killed by its own target.
+		public static void DOKill(this Component target)
+		{
+			DOTween.playing.RemoveAll(tween => tween.target == target);
+		}
+
 		public static Tween DOMove(this Transform target, Vector3 endValue, float duration)
 		{
 			Vector3 start = default;
-			return DOTween.Play(new Tween(duration, () => start = target.position, t => target.position = Vector3.Lerp(start, endValue, t)));
+			return DOTween.Play(new Tween(duration, () => start = target.position, t => target.position = Vector3.Lerp(start, endValue, t)).SetTarget(target));
 		}
 
 		public static Tween DORotate(this Transform target, Vector3 endValue, float duration)
 		{
 			Quaternion start = default;
-			return DOTween.Play(new Tween(duration, () => start = target.rotation, t => target.rotation = Quaternion.Slerp(start, Quaternion.Euler(endValue), t)));
+			return DOTween.Play(new Tween(duration, () => start = target.rotation, t => target.rotation = Quaternion.Slerp(start, Quaternion.Euler(endValue), t)).SetTarget(target));
 		}
 
 		public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
 		{
 			Vector3 start = default;
-			return DOTween.Play(new Tween(duration, () => start = target.localScale, t => target.localScale = Vector3.Lerp(start, endValue, t)));
+			return DOTween.Play(new Tween(duration, () => start = target.localScale, t => target.localScale = Vector3.Lerp(start, endValue, t)).SetTarget(target));
 		}
 	}
 }

@@ -23,17 +23,25 @@ namespace UnityEngine
 		internal static AssetBundle Open(byte[] bytes)
 		{
 			AssetBundle bundle = new AssetBundle();
-			using (ZipArchive zip = new ZipArchive(new MemoryStream(bytes)))
+			try
 			{
-				foreach (ZipArchiveEntry entry in zip.Entries)
+				using (ZipArchive zip = new ZipArchive(new MemoryStream(bytes)))
 				{
-					MemoryStream data = new MemoryStream();
-					using (Stream stream = entry.Open())
+					foreach (ZipArchiveEntry entry in zip.Entries)
 					{
-						stream.CopyTo(data);
+						MemoryStream data = new MemoryStream();
+						using (Stream stream = entry.Open())
+						{
+							stream.CopyTo(data);
+						}
+						bundle.entries[entry.FullName.ToLowerInvariant()] = (entry.FullName, data.ToArray());
 					}
-					bundle.entries[entry.FullName.ToLowerInvariant()] = (entry.FullName, data.ToArray());
 				}
+			}
+			catch (InvalidDataException)
+			{
+				// As in Unity, data that is not a bundle gives no bundle.
+				return null;
 			}
 			return bundle;
 		}
@@ -124,7 +132,7 @@ namespace UnityEngine
 		}
 
 		public string error { get; private set; }
-		public AssetBundle assetBundle => bundle ??= AssetBundle.Open(bytes);
+		public AssetBundle assetBundle => bundle ??= error == null ? AssetBundle.Open(bytes) : null;
 	}
 
 	public class Shader : Object

@@ -53,7 +53,7 @@ namespace Assets.script
                 {
                     File.Delete(it);
                 }
-                Directory.Delete(dir);
+                Directory.Delete(dir, true);
             }
         }
 
