@@ -1,6 +1,7 @@
 // Stand-in for DOTween (DG.Tweening), which no registry serves: tweens of a Transform's position,
-// rotation and scale, sequences that join them, and killing the tweens of a target. As in DOTween, the tweens play on a hidden
-// "[DOTween]" object whose Update advances them each frame, eased out (DOTween's OutQuad).
+// rotation and scale, sequences that join them, and killing the tweens of a target. As in DOTween,
+// the tweens play on a hidden "[DOTween]" object whose Update advances them each frame, eased out
+// (DOTween's OutQuad).
 using System;
 using System.Collections.Generic;
 using System.Linq;
