@@ -165,7 +165,7 @@ public class AssetManager : MonoBehaviour
 	/// distinct type. countDict holds the types still pending, and every path in the loop removes
 	/// its entry (success or failure), which is what ends the while loop.
 	/// </summary>
-	public IEnumerator LoadAssetSource(string[] array)
+	public IEnumerator LoadAssetSource(string[] assets)
 	{
 		while (loadAssetDict.Count != 0)
 		{
@@ -173,10 +173,10 @@ public class AssetManager : MonoBehaviour
 		}
 		List<string> keys = new List<string>();
 		Debug.Log("现在加载的数量");
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < assets.Length; j++)
 		{
 			AssetModel assetModel = new AssetModel();
-			assetModel.SetValues(array[j]);
+			assetModel.SetValues(assets[j]);
 			assetModel.metalName = GetMaterialNameWithAssetType(assetModel.type);
 
 			// A later entry with the same type replaces the earlier one, so for a duplicated type
@@ -246,18 +246,17 @@ public class AssetManager : MonoBehaviour
 				string[] allAssetNames = www.assetBundle.GetAllAssetNames();
 				string objName = string.Empty;
 				string imgName = string.Empty;
-				string[] array2 = allAssetNames;
-				foreach (string text in array2)
+				foreach (string assetPath in allAssetNames)
 				{
-					if (text.Contains(".obj") || text.Contains(".fbx"))
+					if (assetPath.Contains(".obj") || assetPath.Contains(".fbx"))
 					{
-						objName = text;
+						objName = assetPath;
 					}
-					if (text.Contains(".jpg") || text.Contains(".png") || text.Contains(".dds") || text.Contains(".bmp"))
+					if (assetPath.Contains(".jpg") || assetPath.Contains(".png") || assetPath.Contains(".dds") || assetPath.Contains(".bmp"))
 					{
-						imgName = text;
+						imgName = assetPath;
 					}
-					Debug.Log("name:.." + text + "...");
+					Debug.Log("name:.." + assetPath + "...");
 				}
 				if (objName.Length > 0)
 				{
@@ -266,25 +265,24 @@ public class AssetManager : MonoBehaviour
 
 					if (request != null && request.isDone)
 					{
-						GameObject gameObject = request.asset as GameObject;
-						GameObject tmpGame = Instantiate(gameObject) as GameObject;
+						GameObject prefab = request.asset as GameObject;
+						GameObject tmpGame = Instantiate(prefab) as GameObject;
 						// The enum order decides the parent: 0 to 11 go under suitNode, 12 to 18
 						// (the tie included) under shirtNode, and 19 to 26 under trouseNode.
 						// Inserting a new value shifts these ranges.
-						if (assetModel2.type <= AssetManager.AssetType.AssetTypeSuit_zszmj)
+						if (assetModel2.type <= AssetType.AssetTypeSuit_zszmj)
 						{
 							tmpGame.transform.parent = suitNode.transform;
 						}
-						else if (assetModel2.type > AssetManager.AssetType.AssetTypeSuit_zszmj && assetModel2.type <= AssetManager.AssetType.AssetTypeShirt_ljnk)
+						else if (assetModel2.type > AssetType.AssetTypeSuit_zszmj && assetModel2.type <= AssetType.AssetTypeShirt_ljnk)
 						{
 							tmpGame.transform.parent = shirtNode.transform;
 						}
-						else if (assetModel2.type > AssetManager.AssetType.AssetTypeShirt_ljnk && assetModel2.type <= AssetManager.AssetType.AssetTypeTrouse_kyp)
+						else if (assetModel2.type > AssetType.AssetTypeShirt_ljnk && assetModel2.type <= AssetType.AssetTypeTrouse_kyp)
 						{
 							tmpGame.transform.parent = trouseNode.transform;
 						}
-						Quaternion rot = Quaternion.Euler(new Vector3(0, 0, 0));
-						tmpGame.transform.localRotation = rot;
+						tmpGame.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 						tmpGame.transform.localPosition = new Vector3(0, 0, 0);
 						if (assetModel2.type == AssetType.AssetTypeNeckTie_ys)
 						{
@@ -344,44 +342,44 @@ public class AssetManager : MonoBehaviour
 	/// </summary>
 	private void ChangeTextureAo(string data)
 	{
-		string[] array = data.Split('&');
+		string[] parts = data.Split('&');
 		Material material = null;
-		if (!"-1".Equals(array[0]))
+		if (!"-1".Equals(parts[0]))
 		{
-			string[] array2 = new string[3] { "cy_ml_jia", "xf_ao", "xf_ml" };
+			string[] variantNames = new string[3] { "cy_ml_jia", "xf_ao", "xf_ml" };
 			string ao_name = null;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < variantNames.Length; i++)
 			{
-				if (!materialAssetDict.TryGetValue(array2[i], out material))
+				if (!materialAssetDict.TryGetValue(variantNames[i], out material))
 				{
 					continue;
 				}
 				Debug.Log("ao+++++材质找到了！");
-				switch (array[0])
+				switch (parts[0])
 				{
 					case "1":
-						ao_name = array2[i] + "_d1&" + array[1];
+						ao_name = variantNames[i] + "_d1&" + parts[1];
 						break;
 					case "2":
-						ao_name = array2[i] + "_d3&" + array[1];
+						ao_name = variantNames[i] + "_d3&" + parts[1];
 						break;
 					case "3":
-						ao_name = array2[i] + "_s&" + array[1];
+						ao_name = variantNames[i] + "_s&" + parts[1];
 						break;
 					default:
-						ao_name = array2[i] + "_d1&" + array[1];
+						ao_name = variantNames[i] + "_d1&" + parts[1];
 						break;
 				}
 				LoadAo(material, ao_name);
 			}
 		}
-		string[] array3 = new string[6] { "cy_ao", "cy_ml", "kz_ml", "kz_ao", "xf_ld", "xf_sj" };
-		for (int j = 0; j < array3.Length; j++)
+		string[] materialNames = new string[6] { "cy_ao", "cy_ml", "kz_ml", "kz_ao", "xf_ld", "xf_sj" };
+		for (int j = 0; j < materialNames.Length; j++)
 		{
-			if (materialAssetDict.TryGetValue(array3[j], out material))
+			if (materialAssetDict.TryGetValue(materialNames[j], out material))
 			{
-				string ao_name2 = array3[j] + "&" + array[1];
-				LoadAo(material, ao_name2);
+				string ao_name = materialNames[j] + "&" + parts[1];
+				LoadAo(material, ao_name);
 			}
 		}
 	}
@@ -392,21 +390,21 @@ public class AssetManager : MonoBehaviour
 	/// </summary>
 	private void LoadAo(Material mate, string ao_name)
 	{
-		Texture value = null;
-		if (aoAssetDict.TryGetValue(ao_name, out value))
+		Texture texture = null;
+		if (aoAssetDict.TryGetValue(ao_name, out texture))
 		{
-			Debug.Log("ao&&&&&&&&&&&&&&&&&&&" + value);
-			if (value.name.Contains("&LS"))
+			Debug.Log("ao&&&&&&&&&&&&&&&&&&&" + texture);
+			if (texture.name.Contains("&LS"))
 			{
-				mate.SetTexture("_MainTex", value);
+				mate.SetTexture("_MainTex", texture);
 			}
-			else if (value.name.Contains("&ST"))
+			else if (texture.name.Contains("&ST"))
 			{
-				mate.SetTexture("_OcclusionMap", value);
+				mate.SetTexture("_OcclusionMap", texture);
 			}
-			else if (value.name.Contains("&JD"))
+			else if (texture.name.Contains("&JD"))
 			{
-				mate.SetTexture("_AOTex", value);
+				mate.SetTexture("_AOTex", texture);
 			}
 		}
 		else
@@ -435,7 +433,7 @@ public class AssetManager : MonoBehaviour
 		{
 			// An unmapped type yields an empty metalName, so the texture is dropped here without
 			// effect.
-			if (!materialAssetDict.TryGetValue(model.metalName, out var value))
+			if (!materialAssetDict.TryGetValue(model.metalName, out var material))
 			{
 				return;
 			}
@@ -444,17 +442,17 @@ public class AssetManager : MonoBehaviour
 			// cloth.
 			if (model.metalName.Contains("cy_ml"))
 			{
-				Material value2 = null;
-				if (materialAssetDict.TryGetValue("cy_ml_jia", out value2))
+				Material secondShirtMaterial = null;
+				if (materialAssetDict.TryGetValue("cy_ml_jia", out secondShirtMaterial))
 				{
-					value2.mainTexture = model.img;
-					value2.SetTexture("_Albedo", model.img);
+					secondShirtMaterial.mainTexture = model.img;
+					secondShirtMaterial.SetTexture("_Albedo", model.img);
 				}
 			}
-			value.mainTexture = model.img;
-			value.SetTexture("_Albedo", model.img);
+			material.mainTexture = model.img;
+			material.SetTexture("_Albedo", model.img);
 
-			Debug.Log("bribevan++++" + value.GetTexture("_BumpMap"));
+			Debug.Log("bribevan++++" + material.GetTexture("_BumpMap"));
 		}
 		else if (objectDict.ContainsKey(model.type.ToString()))
 		{
@@ -503,14 +501,14 @@ public class AssetManager : MonoBehaviour
 
 	private void UnloadAssetWithType(string type)
 	{
-		GameObject value = null;
-		if (!objectDict.TryGetValue(type, out value))
+		GameObject obj = null;
+		if (!objectDict.TryGetValue(type, out obj))
 		{
 			Debug.Log("这里应该不会取不到。。");
 			return;
 		}
 		objectDict.Remove(type);
-		Destroy(value);
+		Destroy(obj);
 		Debug.Log("移除了类型：" + type);
 	}
 
@@ -520,24 +518,24 @@ public class AssetManager : MonoBehaviour
 	/// </summary>
 	private void LoadMaterialAssets()
 	{
-		string text = null;
+		string folder = null;
 
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			text = (Application.dataPath + "/Raw/Materials/");
+			folder = (Application.dataPath + "/Raw/Materials/");
 		}
 		else if (Application.platform == RuntimePlatform.Android)
 		{
-			text = (Application.persistentDataPath + "/Materials/");
+			folder = (Application.persistentDataPath + "/Materials/");
 		}
 		else
 		{
-			text = (Application.dataPath + "/StreamingAssets/Materials/");
+			folder = (Application.dataPath + "/StreamingAssets/Materials/");
 		}
 
-		if (Directory.Exists(text))
+		if (Directory.Exists(folder))
 		{
-			DirectoryInfo directoryInfo = new DirectoryInfo(text);
+			DirectoryInfo directoryInfo = new DirectoryInfo(folder);
 			FileInfo[] files = directoryInfo.GetFiles("*", System.IO.SearchOption.AllDirectories);
 			Debug.Log(files.Length);
 			for (int i = 0; i < files.Length; i++)
@@ -562,95 +560,94 @@ public class AssetManager : MonoBehaviour
 	{
 		AssetBundle assetBundle = AssetBundle.LoadFromFile(path);
 		string[] allAssetNames = assetBundle.GetAllAssetNames();
-		string text = string.Empty;
-		string text2 = string.Empty;
-		string text3 = string.Empty;
-		string text4 = string.Empty;
-		string text5 = string.Empty;
-		string text6 = string.Empty;
-		bool flag = false;
-		string[] array = allAssetNames;
-		foreach (string text7 in array)
+		string matName = string.Empty;
+		string aoName = string.Empty;
+		string shaderName = string.Empty;
+		string normalName = string.Empty;
+		string colorName = string.Empty;
+		string metallicName = string.Empty;
+		bool hasAo = false;
+		foreach (string assetPath in allAssetNames)
 		{
-			if (text7.Contains(".mat"))
+			if (assetPath.Contains(".mat"))
 			{
-				text = text7;
+				matName = assetPath;
 			}
-			if (text7.Contains("&ao"))
+			if (assetPath.Contains("&ao"))
 			{
-				text2 = text7;
-				flag = true;
+				aoName = assetPath;
+				hasAo = true;
 			}
-			if (text7.Contains("&nm"))
+			if (assetPath.Contains("&nm"))
 			{
-				text4 = text7;
+				normalName = assetPath;
 			}
-			if (text7.Contains("&cl"))
+			if (assetPath.Contains("&cl"))
 			{
-				text5 = text7;
+				colorName = assetPath;
 			}
-			if (text7.Contains("&me"))
+			if (assetPath.Contains("&me"))
 			{
-				text6 = text7;
+				metallicName = assetPath;
 			}
-			if (text7.Contains(".shader"))
+			if (assetPath.Contains(".shader"))
 			{
-				text3 = text7;
+				shaderName = assetPath;
 			}
-			Debug.Log("包含的文件名字" + text7);
+			Debug.Log("包含的文件名字" + assetPath);
 		}
-		if (text.Length > 0)
+		if (matName.Length > 0)
 		{
-			Material material = assetBundle.LoadAsset(text) as Material;
+			Material material = assetBundle.LoadAsset(matName) as Material;
 			ShaderRecover(material);
 			// Dictionary.Add throws if two files anywhere under the folder share a name without
 			// extension.
 			materialAssetDict.Add(fileName, material);
-			if (flag && text2.Length > 0)
+			if (hasAo && aoName.Length > 0)
 			{
-				Texture texture = assetBundle.LoadAsset(text2) as Texture;
+				Texture aoTexture = assetBundle.LoadAsset(aoName) as Texture;
 				// Shaders whose name contains "Transparent" read AO from _AOTex. The others use
 				// _OcclusionMap.
 				if (material.shader.name.Contains("Transparent"))
 				{
 					Debug.Log("AOTEx进来了");
-					material.SetTexture("_AOTex", texture);
+					material.SetTexture("_AOTex", aoTexture);
 				}
 				else
 				{
-					material.SetTexture("_OcclusionMap", texture);
+					material.SetTexture("_OcclusionMap", aoTexture);
 				}
-				Debug.Log(text + "赋值了AO贴图~！！！" + text2 + "shadername:" + material.shader.name);
+				Debug.Log(matName + "赋值了AO贴图~！！！" + aoName + "shadername:" + material.shader.name);
 			}
-			if (text4.Length > 0)
+			if (normalName.Length > 0)
 			{
-				Texture texture2 = assetBundle.LoadAsset(text4) as Texture;
-				material.SetTexture("_BumpMap", texture2);
-				Debug.Log(text + "赋值了normal贴图~！！！" + text4);
+				Texture normalTexture = assetBundle.LoadAsset(normalName) as Texture;
+				material.SetTexture("_BumpMap", normalTexture);
+				Debug.Log(matName + "赋值了normal贴图~！！！" + normalName);
 			}
-			if (text5.Length > 0)
+			if (colorName.Length > 0)
 			{
-				Texture texture3 = assetBundle.LoadAsset(text5) as Texture;
-				material.SetTexture("_Albedo", texture3);
-				Debug.Log(text + "赋值了color贴图~！！！" + text5);
+				Texture colorTexture = assetBundle.LoadAsset(colorName) as Texture;
+				material.SetTexture("_Albedo", colorTexture);
+				Debug.Log(matName + "赋值了color贴图~！！！" + colorName);
 			}
-			if (text6.Length > 0)
+			if (metallicName.Length > 0)
 			{
-				Texture texture4 = assetBundle.LoadAsset(text6) as Texture;
-				material.SetTexture("_MetallicGlossMap", texture4);
-				Debug.Log(text + "赋值了金属贴图~！！！" + text6);
+				Texture metallicTexture = assetBundle.LoadAsset(metallicName) as Texture;
+				material.SetTexture("_MetallicGlossMap", metallicTexture);
+				Debug.Log(matName + "赋值了金属贴图~！！！" + metallicName);
 			}
 			return material;
 		}
-		if (text3.Length > 0)
+		if (shaderName.Length > 0)
 		{
-			assetBundle.LoadAsset(text3);
+			assetBundle.LoadAsset(shaderName);
 			return null;
 		}
-		if (text2.Length > 0)
+		if (aoName.Length > 0)
 		{
-			Texture texture5 = assetBundle.LoadAsset(text2) as Texture;
-			aoAssetDict.Add(fileName, texture5);
+			Texture aoTexture = assetBundle.LoadAsset(aoName) as Texture;
+			aoAssetDict.Add(fileName, aoTexture);
 			return null;
 		}
 		Debug.Log("缺少材质~！！！");
@@ -802,11 +799,11 @@ public class AssetManager : MonoBehaviour
 	/// </summary>
 	private void HiddenObjectsWithType(string typeStr)
 	{
-		string[] array = typeStr.Split('&');
-		AssetType assetType = (AssetType)System.Enum.Parse(typeof(AssetType), array[0]);
+		string[] parts = typeStr.Split('&');
+		AssetType assetType = (AssetType)System.Enum.Parse(typeof(AssetType), parts[0]);
 		if (assetType == AssetType.AssetTypeSuit_nl || assetType == AssetType.AssetTypeSuit_lbml)
 		{
-			if ("1".Equals(array[1]))
+			if ("1".Equals(parts[1]))
 			{
 				body.SetActive(false);
 			}
@@ -823,7 +820,7 @@ public class AssetManager : MonoBehaviour
 		}
 		else
 		{
-			if ("1".Equals(array[1]))
+			if ("1".Equals(parts[1]))
 			{
 				body.SetActive(true);
 			}
@@ -858,7 +855,7 @@ public class AssetManager : MonoBehaviour
 		Debug.Log("cloth self" + assetName);
 
 		string[] strArr = assetName.Split('&');
-		string jsonUrl = strArr[0];
+		string url = strArr[0];
 		WWW www;
 		if (strArr.Length >= 3 && "1".Equals(strArr[2]))
 		{
@@ -868,7 +865,7 @@ public class AssetManager : MonoBehaviour
 			{
 				yield return null;
 			}
-			www = WWW.LoadFromCacheOrDownload(jsonUrl, int.Parse(version));
+			www = WWW.LoadFromCacheOrDownload(url, int.Parse(version));
 		}
 		else
 		{
@@ -876,7 +873,7 @@ public class AssetManager : MonoBehaviour
 			{
 				yield return null;
 			}
-			www = new WWW(jsonUrl);
+			www = new WWW(url);
 		}
 		yield return www;
 
@@ -894,49 +891,48 @@ public class AssetManager : MonoBehaviour
 		string jpgName = string.Empty;
 		string jsonName = string.Empty;
 		int count = 0;
-		string[] array2 = allAssetNames;
-		foreach (string text in array2)
+		foreach (string assetPath in allAssetNames)
 		{
-			if (text.Contains(".obj") || text.Contains(".fbx"))
+			if (assetPath.Contains(".obj") || assetPath.Contains(".fbx"))
 			{
-				objName = text;
+				objName = assetPath;
 			}
-			if (text.Contains(".jpg") || text.Contains(".png") || text.Contains(".dds") || text.Contains(".bmp"))
+			if (assetPath.Contains(".jpg") || assetPath.Contains(".png") || assetPath.Contains(".dds") || assetPath.Contains(".bmp"))
 			{
-				jpgName = text;
+				jpgName = assetPath;
 				count++;
 			}
-			if (text.Contains(".json"))
+			if (assetPath.Contains(".json"))
 			{
-				jsonName = text;
+				jsonName = assetPath;
 			}
-			Debug.Log("name:.." + text + "...");
+			Debug.Log("name:.." + assetPath + "...");
 		}
 		if (suit != null)
 		{
 			Destroy(suit);
 			suit = null;
 		}
-		GameObject gameObject = (GameObject)Instantiate(www.assetBundle.LoadAsset(objName));
-		Debug.Log("obj 对象.." + gameObject.name);
-		suit = gameObject;
+		GameObject newSuit = (GameObject)Instantiate(www.assetBundle.LoadAsset(objName));
+		Debug.Log("obj 对象.." + newSuit.name);
+		suit = newSuit;
 		if (nvbody.activeSelf)
 		{
 			Debug.Log(string.Concat("women,transform", nvbody.transform.rotation, nvbody.transform.localScale, nvbody.transform.position));
-			gameObject.transform.parent = nvbody.transform;
-			gameObject.transform.rotation = nvbody.transform.rotation;
-			gameObject.transform.localScale = nvbody.transform.localScale;
-			gameObject.transform.position = nvbody.transform.position;
+			newSuit.transform.parent = nvbody.transform;
+			newSuit.transform.rotation = nvbody.transform.rotation;
+			newSuit.transform.localScale = nvbody.transform.localScale;
+			newSuit.transform.position = nvbody.transform.position;
 		}
 		// This check runs after the female one, so if both bodies are active the suit ends up on
 		// the male body.
 		if (body.activeSelf)
 		{
 			Debug.Log(string.Concat("man,transform", body.transform.rotation, body.transform.localScale, body.transform.position));
-			gameObject.transform.parent = body.transform;
-			gameObject.transform.rotation = body.transform.rotation;
-			gameObject.transform.localScale = body.transform.localScale;
-			gameObject.transform.position = body.transform.position;
+			newSuit.transform.parent = body.transform;
+			newSuit.transform.rotation = body.transform.rotation;
+			newSuit.transform.localScale = body.transform.localScale;
+			newSuit.transform.position = body.transform.position;
 		}
 		www.assetBundle.Unload(false);
 
