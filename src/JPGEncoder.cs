@@ -5,12 +5,12 @@ using UnityEngine;
 class JPGEncoder
 {
 
-    public JPGEncoder(Texture2D t, int quality) {
-        this.t = t;
-        this.v = quality;
+    public JPGEncoder(Texture2D texture, int quality) {
+        this.texture = texture;
+        this.quality = quality;
     }
 
-    private Texture2D t;
-    private int v;
+    private Texture2D texture;
+    private int quality;
    
 }
