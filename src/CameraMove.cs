@@ -31,7 +31,7 @@ public struct Range {
             return min;
         }
         if (value >= max) {
-            return value = max;
+            return max;
         }
         return value;
     }

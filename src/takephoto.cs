@@ -43,10 +43,8 @@ public class takephoto : MonoBehaviour
         t.Apply();
         Destroy(t);
       
-        DateTime now = new DateTime();
-        now = DateTime.Now;
         // The name is fixed, so each shot replaces the last one in the gallery folder.
-        string filename =string.Format("IxlaNiaShareImage.jpg");
+        string filename = "IxlaNiaShareImage.jpg";
 
 
         System.IO.FileInfo ft = new System.IO.FileInfo(filepath);

@@ -175,9 +175,7 @@ namespace Assets.script
         public static long DeadLine(int day) {
             // The result is in milliseconds, and 24L keeps the sum in long. For example, day 1
             // adds 86,400,000.
-            long Tmp = GetTimeStamp(false) + day * 24L * 3600 * 1000;
-
-            return Tmp;
+            return GetTimeStamp(false) + day * 24L * 3600 * 1000;
         }
 
 
